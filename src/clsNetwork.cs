@@ -471,6 +471,7 @@ namespace ElvoRix
                         }
                     }
                 }
+                stream.Close();
 
             }
             catch
@@ -543,6 +544,7 @@ namespace ElvoRix
                         }
                     }
                 }
+                stream.Close();
             }
             catch
             {
