@@ -19,7 +19,7 @@ namespace ElvoRix
         /// </summary>
         private string stdLangEN = "English";
         private string stdLangDE = "German";
-        private string stdLangNL = "Nederlands";
+        private string stdLangNL = "Dutch";
         private string stdLangPL = "Polish";
 
         private string stdMnuProgram = "&Program";
@@ -78,8 +78,8 @@ namespace ElvoRix
         private string stdAbbrechen = "Cancel";
 
 
-        private string stdEinstellungenSaveErr = "Die Einstellungen wurden nicht gespeichert!";
-        private string stdEinstellungenSaveOk = "Die Einstellungen wurden gespeichert!";
+        private string stdEinstellungenSaveErr = "The settings were not saved!";
+        private string stdEinstellungenSaveOk = "The settings were saved!";
         private string stdUpdateAusfuehren = "Would you like install the update?";
         private string stdBtnUpdate = "Install Update";
         private string stdUpdateInfo = "A newer version from \"TIPESmobil - Konfigurator\" is availble!#It is recommended to install the latest version!";
@@ -261,8 +261,7 @@ namespace ElvoRix
 
             sWifiSettings = _cIr.GetValue("wifisettings", lang, stdWifiSettings);
             // GetValue already turns "#" into line breaks in a read value, so this Replace only
-            // changes the built-in default. sUpdateInfo and sChangeReboot keep "#" in their
-            // defaults.
+            // changes the built-in default, as for sUpdateInfo and sChangeReboot.
             sWifiInfo = _cIr.GetValue("wifiinfo", lang, stdWifiInfo).Replace("#", "\r\n");
             sTpSsid = _cIr.GetValue("tpssid", lang, stdTpSsid);
             sTpKey = _cIr.GetValue("tpkey", lang, stdTpKey);
@@ -292,12 +291,12 @@ namespace ElvoRix
             sUpdateAusfuehren = _cIr.GetValue("sUpdateAusfuehren", lang, stdUpdateAusfuehren);
             // The key is "btnUpdate", without the "s" prefix.
             sBtnUpdate = _cIr.GetValue("btnUpdate", lang, stdBtnUpdate);
-            sUpdateInfo = _cIr.GetValue("sUpdateInfo", lang, stdUpdateInfo);
+            sUpdateInfo = _cIr.GetValue("sUpdateInfo", lang, stdUpdateInfo).Replace("#", "\r\n");
             sUpdateAvailable = _cIr.GetValue("sUpdateAvailable", lang, stdUpdateAvailable);
             sUpdateNo = _cIr.GetValue("sUpdateNo", lang, stdUpdateNo);
             // In a value read from the file, "##" becomes an empty line, since each "#" becomes
             // one line break.
-            sChangeReboot = _cIr.GetValue("sChangeReboot", lang, stdChangeReboot);
+            sChangeReboot = _cIr.GetValue("sChangeReboot", lang, stdChangeReboot).Replace("#", "\r\n");
             sReboot = _cIr.GetValue("sReboot", lang, stdReboot);
             sSignal = _cIr.GetValue("sSignal", lang, stdSignal);
             sSsid = _cIr.GetValue("sSsid", lang, stdSsid);

@@ -58,8 +58,7 @@ namespace ElvoRix
         {
             _bUseHttps = true;
             ServicePointManager.ServerCertificateValidationCallback += ValidateRemoteCertificate;
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3
-                | SecurityProtocolType.Tls
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls
                 | SecurityProtocolType.Tls11
                 | SecurityProtocolType.Tls12;
         }
@@ -110,6 +109,7 @@ namespace ElvoRix
                 NameValueCollection outValues = new NameValueCollection();
                 outValues.Add("what", "HTTPS");
 
+                _bUseHttps = true;
                 string url = GetUrl(_sCheckUri);
 
                 // create the POST method data
@@ -349,8 +349,6 @@ namespace ElvoRix
                     catch (Exception)
                     {
                         System.Threading.Thread.Sleep(3000);
-
-                        throw;
                     }
 
                 } //for
@@ -363,6 +361,7 @@ namespace ElvoRix
 
                 return bResult;
             }
+            finally { pingSender.Dispose(); }
         }
         
         /// <summary>
@@ -479,6 +478,7 @@ namespace ElvoRix
                 updateversion = "-1";
                 datum = "-1";
             }
+            finally { wc.Dispose(); }
             return new String[] { updateversion, datum };
         }
 
@@ -551,6 +551,7 @@ namespace ElvoRix
             updateversion = "-1";
             datum = "-1";
             }
+            finally { wc.Dispose(); }
             return new String[] { updateversion, datum };
         }
         #endregion

@@ -65,7 +65,7 @@ namespace ElvoRix
         public bool StringToBool(String str, Boolean bResAtError = false)
         {
             bool res = bResAtError;
-            str = str.Trim();
+            str = str?.Trim();
 
             if (str == "1" || str == "0")
                 str = (str == "1" ? "true" : "false");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -15,6 +16,7 @@ namespace ElvoRix.Tests
     public class VendorServerFixture : IDisposable
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        public readonly RecordingProxy Proxy;
         private readonly VendorServer _server;
 
         public VendorServerFixture()
@@ -23,7 +25,7 @@ namespace ElvoRix.Tests
             Directory.CreateDirectory(Folder);
             _server = new VendorServer(port, Folder);
             _server.Start();
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            WebRequest.DefaultWebProxy = Proxy = new RecordingProxy("http://127.0.0.1:" + port);
         }
 
         public static int FreePort()
@@ -56,6 +58,22 @@ namespace ElvoRix.Tests
         }
     }
 
+    /// <summary>
+    /// The proxy setting that sends requests to the stand-in, recording the URLs asked for.
+    /// </summary>
+    public class RecordingProxy : WebProxy, IWebProxy
+    {
+        public readonly List<Uri> Asked = new List<Uri>();
+
+        public RecordingProxy(string address) : base(address) { }
+
+        Uri IWebProxy.GetProxy(Uri destination)
+        {
+            Asked.Add(destination);
+            return GetProxy(destination);
+        }
+    }
+
     public class clsNetworkServerTests : IClassFixture<VendorServerFixture>
     {
         private readonly VendorServerFixture _server;
@@ -67,13 +85,19 @@ namespace ElvoRix.Tests
         }
 
         [Fact]
-        public void CheckHttpsFallsBackToHttp()
+        public void CheckHttpsFallsBackToHttpAndTriesHttpsAgainOnTheNextCheck()
         {
+            Assert.Equal(0, (int)(ServicePointManager.SecurityProtocol & SecurityProtocolType.Ssl3));
             _network.CheckHttps();
 
             Assert.False(_network._bUseHttps);
             Assert.Equal("http://", _network._sHttp);
             Assert.Equal("http://config.vendor.example/x.php", _network.GetUrl("config.vendor.example/x.php"));
+
+            _server.Proxy.Asked.Clear();
+            _network.CheckHttps();
+            Assert.Equal("https://config.vendor.example/mobil/httporhttps.php", _server.Proxy.Asked[0].ToString());
+            Assert.False(_network._bUseHttps);
         }
 
         [Fact]

@@ -37,6 +37,7 @@ namespace ElvoRix.Tests
             Assert.True(_tools.StringToBool(" True "));
             Assert.True(_tools.StringToBool("ja", true));
             Assert.False(_tools.StringToBool("ja", false));
+            Assert.True(_tools.StringToBool(null, true));
         }
     }
 }
