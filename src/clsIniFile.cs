@@ -94,10 +94,10 @@ namespace ElvoRix
             var iniFileLines = File.ReadAllText(path);
 
 
+            ini.Clear();
             var lastSection = new Dictionary<string, string>(StringComparer.InvariantCultureIgnoreCase);
             // Lines before the first header land in the unnamed section, which GetSections leaves
             // out.
-            ini.Clear();
             ini[""] = lastSection;
 
             // Splitting on "\n" and trimming also removes the "\r" of Windows line ends.
