@@ -113,10 +113,8 @@ namespace ElvoRix
                 string url = GetUrl(_sCheckUri);
 
                 // create the POST method data
-                byte[] response = wb.UploadValues(url, data_method, outValues);
+                wb.UploadValues(url, data_method, outValues);
                 outValues = null;
-
-                string Return = Encoding.ASCII.GetString(response);
             }
             catch (WebException)
             {
@@ -384,10 +382,8 @@ namespace ElvoRix
                 string url = GetUrl(this._sFuncsUri);
 
                 // create the POST method data
-                byte[] response = wb.UploadValues(url, data_method, outValues);
+                wb.UploadValues(url, data_method, outValues);
                 outValues = null;
-
-                string Return = Encoding.ASCII.GetString(response);
                 
             }
             catch
@@ -488,7 +484,6 @@ namespace ElvoRix
         /// <returns></returns>
         public bool DownloadNewVersion()
         {
-            string serverUrl = updateUri;
             string exeFullUrl = null;
             string file = tipesmobil;
 
